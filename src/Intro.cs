@@ -1,0 +1,16 @@
+using UnityEngine;
+using GoogleMobileAds.Api;
+
+/// <summary>
+/// Holds no behaviour of its own.
+/// </summary>
+public class Intro : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class PlaySoundController : MonoBehaviour {
+    public AudioSource source;
+    public bool isNowPlay;
+    public float time;
+    private float sec = 0;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+
+        if (isNowPlay)
+        {
+            sec += Time.deltaTime;
+            // Plays once after a delay of time seconds, then stops checking.
+            if (sec >= time)
+            {
+                if (PlayerPrefs.GetInt("Sound") == 0)
+                {
+                    source.Play();
+                }
+                isNowPlay = false;
+            }
+        }
+	
+	}
+
+    public void Play()
+    {
+        if (PlayerPrefs.GetInt("Sound") == 0)
+        {
+            source.Play();
+        }
+    }
+
+    public void Stop()
+    {
+        // Stop also depends on the sound setting, so a sound already playing keeps going once
+        // sound is turned off.
+        if (PlayerPrefs.GetInt("Sound") == 0)
+        {
+            source.Stop();
+        }
+    }
+}
