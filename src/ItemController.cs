@@ -108,14 +108,14 @@ public class ItemController : MonoBehaviour
             }
             gameObject.GetComponent<SpriteRenderer>().color = color;
         }
-        // After stateAnimation seconds, ShowObject runs on every frame; with multiHelp it moves
-        // through obAction each time.
+        // After stateAnimation seconds, ShowObject runs once and the wait ends.
         if (checkWaiting == true && isEnd == true)
         {
             ct += Time.deltaTime;
             if (ct >= stateAnimation)
             {
                 ShowObject();
+                checkWaiting = false;
             }
         }
     }

@@ -39,11 +39,8 @@ public class PlaySoundController : MonoBehaviour {
 
     public void Stop()
     {
-        // Stop also depends on the sound setting, so a sound already playing keeps going once
+        // Stop does not depend on the sound setting, so a sound already playing stops even once
         // sound is turned off.
-        if (PlayerPrefs.GetInt("Sound") == 0)
-        {
-            source.Stop();
-        }
+        source.Stop();
     }
 }

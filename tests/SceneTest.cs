@@ -58,7 +58,7 @@ public abstract class SceneTest
         }
     }
 
-    protected static int State(Component owner)
+    protected static int AnimatorState(Component owner)
     {
         return owner.GetComponent<Animator>().GetInteger("state");
     }
