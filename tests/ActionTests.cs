@@ -178,12 +178,9 @@ public class ActionTests : SceneTest
     [InlineData(false)]
     public void DroppedFoodAndDrinksFeedTheCharacterAndTheLastOneHandsOn(bool drinkFirst)
     {
-        ItemController tray = Make<ItemController>("Tray");
-        GameObject plate = Make("Plate", tray.gameObject);
-        CharacterController mom = Make<CharacterController>("Mom");
-        mom.gameObject.AddComponent<Animator>();
-        mom.an = Sound(mom);
-        mom.uong = Sound(mom);
+        GameObject plate = Plate();
+        Transform tray = plate.transform.parent;
+        CharacterController mom = Character("Mom");
         mom.gameObject.tag = "Spot";
         mom.transform.position = new Vector3(-2f, 1f, 0f);
         ActionControl cake = Tool("Eat", Help.Keo3, plate);
@@ -201,7 +198,7 @@ public class ActionTests : SceneTest
         ActionControl last = drinkFirst ? cake : milk;
         last.obNext.SetActive(drinkFirst);
         Engine.Frame(0.125f);
-        tray.transform.position = new Vector3(5f, 0f, 0f);
+        tray.position = new Vector3(5f, 0f, 0f);
         Engine.Trigger(first.gameObject, mom.gameObject);
         Assert.Equal(mom.transform.position, first.transform.position);
         Assert.Equal(drinkFirst ? 4 : 2, AnimatorState(mom));
@@ -222,7 +219,7 @@ public class ActionTests : SceneTest
         Assert.True(last.obNext.activeSelf);
         Assert.Equal(drinkFirst, Hinted(last));
         Run(1f);
-        Assert.Equal(Vector3.zero, tray.transform.position);
+        Assert.Equal(Vector3.zero, tray.position);
     }
 
     [Fact]

@@ -162,12 +162,9 @@ public class ItemTests : SceneTest
     [InlineData(false)]
     public void ServingsFeedTheCharacterAndTheLastOneHandsOn(bool drinkFirst)
     {
-        ItemController tray = Make<ItemController>("Tray");
-        GameObject plate = Make("Plate", tray.gameObject);
-        CharacterController mom = Make<CharacterController>("Mom");
-        mom.gameObject.AddComponent<Animator>();
-        mom.an = Sound(mom);
-        mom.uong = Sound(mom);
+        GameObject plate = Plate();
+        Transform tray = plate.transform.parent;
+        CharacterController mom = Character("Mom");
         GameObject hand = Make("Hand");
         ItemController cake = Item("Cake", State.MoveEat, plate);
         ItemController milk = Item("Milk", State.MoveDrink, plate);
@@ -185,7 +182,7 @@ public class ItemTests : SceneTest
         ItemController first = drinkFirst ? milk : cake;
         ItemController last = drinkFirst ? cake : milk;
         Engine.Frame(0.125f);
-        tray.transform.position = new Vector3(5f, 0f, 0f);
+        tray.position = new Vector3(5f, 0f, 0f);
         Engine.Click(first.gameObject);
         Assert.False(hand.activeSelf);
         Assert.False(last.collider2D.enabled);
@@ -196,7 +193,7 @@ public class ItemTests : SceneTest
         Assert.Equal(0, AnimatorState(mom));
         Assert.True(last.collider2D.enabled);
         Assert.Equal(!drinkFirst, first.gameObject.activeSelf);
-        Assert.Equal(new Vector3(5f, 0f, 0f), tray.transform.position);
+        Assert.Equal(new Vector3(5f, 0f, 0f), tray.position);
 
         Engine.Click(last.gameObject);
         Run(5f);
@@ -207,16 +204,15 @@ public class ItemTests : SceneTest
         Assert.True(last.nextHelp.activeSelf);
         Assert.Equal(drinkFirst, Hinted(last));
         Run(1f);
-        Assert.Equal(Vector3.zero, tray.transform.position);
+        Assert.Equal(Vector3.zero, tray.position);
     }
 
     [Fact]
     public void TheCharacterShowsEachReactionAndBinhthuongStopsItsSounds()
     {
-        CharacterController mom = Make<CharacterController>("Mom");
-        mom.gameObject.AddComponent<Animator>();
+        CharacterController mom = Character("Mom");
         mom.curentState = CharacterController.State.Khoc;
-        AudioSource[] sounds = { mom.khoc = Sound(mom), mom.cuoi = Sound(mom), mom.an = Sound(mom), mom.uong = Sound(mom) };
+        AudioSource[] sounds = { mom.khoc, mom.cuoi, mom.an, mom.uong };
         Make<CharacterController>("Quiet").gameObject.AddComponent<Animator>();
         Engine.Frame(0.1f);
         Assert.Equal(1, AnimatorState(mom));

@@ -50,6 +50,28 @@ public abstract class SceneTest
         return owner.gameObject.AddComponent<AudioSource>();
     }
 
+    /// <summary>
+    /// A character with its animator and its four sounds.
+    /// </summary>
+    protected static CharacterController Character(string name)
+    {
+        CharacterController character = Make<CharacterController>(name);
+        character.gameObject.AddComponent<Animator>();
+        character.khoc = Sound(character);
+        character.cuoi = Sound(character);
+        character.an = Sound(character);
+        character.uong = Sound(character);
+        return character;
+    }
+
+    /// <summary>
+    /// A plate on a tray that moves back to where it started when told MoveToBegin.
+    /// </summary>
+    protected static GameObject Plate()
+    {
+        return Make("Plate", Make<ItemController>("Tray").gameObject);
+    }
+
     protected static void Run(float seconds, float dt = 0.125f)
     {
         for (float t = 0f; t < seconds - 0.001f; t += dt)
