@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's objects (UnityEngine): it keeps the state that the game's scripts
 // set and read, runs the engine's messages in the engine's order and draws nothing. Engine is the
 // host's part, for the example and the tests: it runs frames and delivers mouse and trigger messages.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

@@ -244,10 +244,9 @@ public class ActionTests : SceneTest
         shower.startHelp = true;
         shower.obAction = new[] { Make("Water") };
         shower.obAction[0].SetActive(false);
-        foreach (ActionControl tool in new[] { animated, next, change })
-        {
-            tool.curentState = (ActionControl.State)System.Enum.Parse(typeof(ActionControl.State), tool.gameObject.name);
-        }
+        animated.curentState = ActionControl.State.RunAnimation;
+        next.curentState = ActionControl.State.NextHelp;
+        change.curentState = ActionControl.State.ChangeImage;
         Engine.Frame(0.125f);
         Assert.True(animated.collider2D.enabled);
         Assert.True(animated.obHelp.activeSelf);
