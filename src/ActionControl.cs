@@ -209,7 +209,8 @@ public class ActionControl : MonoBehaviour
             return;
         }
 		// hidden hand
-		obHelp.SetActive(false);
+		if (obHelp != null)
+			obHelp.SetActive(false);
 
 		// rerun scale
 		transform.localScale = saveScale;
@@ -661,6 +662,9 @@ public class ActionControl : MonoBehaviour
 		{
 			obAction[i].GetComponent<Collider2D>().enabled = false;
 		}
+		
+		// disable current object
+		gameObject.GetComponent<Collider2D>().enabled = false;
 		
 		statusDrap = false;
 		transform.position = obTrigger.transform.position;

@@ -126,7 +126,8 @@ public class ActionController : MonoBehaviour
             return;
         }
 		// hidden hand
-		obHelp.SetActive(false);
+		if (obHelp != null)
+			obHelp.SetActive(false);
 
 		// rerun scale
 		transform.localScale = saveScale;

@@ -30,6 +30,7 @@ public class ButtonController : MonoBehaviour
     public GameObject obOpen;
     private int checkTurn;
     public GameObject nextButton;
+    public GameObject obCam;
     public AudioSource source;
     public bool help;
     public GameObject effect;
@@ -178,7 +179,6 @@ public class ButtonController : MonoBehaviour
     private void PlayEffect()
     {
         nextButton.SetActive(true);
-        GameObject obCam = GameObject.FindGameObjectWithTag("Cam");
         obCam.SetActive(true);
     }
 
@@ -250,7 +250,7 @@ public class ButtonController : MonoBehaviour
     private void Save()
     {
         // The file name holds a timestamp so successive saves do not overwrite each other.
-        string path = "/mnt/sdcard/Pregnant Mom Ambulance Doctor_" + System.DateTime.Now.ToString("hhmmssMMddyyyy") + ".png";
+        string path = "/mnt/sdcard/Pregnant Mom Ambulance Doctor_" + System.DateTime.Now.ToString("HHmmssMMddyyyy") + ".png";
         File.WriteAllBytes(path, bytes);
         obClose.SetActive(false);
         obOpen.SetActive(true);

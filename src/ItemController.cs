@@ -267,7 +267,7 @@ public class ItemController : MonoBehaviour
     {
         RunActionChangeImage();
         ChangeZ();
-        if (curentState == State.NextHelp)
+        if (nextState == State.NextHelp)
         {
             NextHelp();
         }

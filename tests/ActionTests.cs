@@ -200,6 +200,8 @@ public class ActionTests : SceneTest
         Engine.Frame(0.125f);
         tray.position = new Vector3(5f, 0f, 0f);
         Engine.Trigger(first.gameObject, mom.gameObject);
+        Engine.Trigger(first.gameObject, mom.gameObject);
+        Assert.Equal(1, ActionControl.indexCheck);
         Assert.Equal(mom.transform.position, first.transform.position);
         Assert.Equal(drinkFirst ? 4 : 2, AnimatorState(mom));
         Assert.False(last.collider2D.enabled);
@@ -263,6 +265,10 @@ public class ActionTests : SceneTest
         Assert.Equal(3, AnimatorState(animated));
         Assert.True(Hinted(next));
         Assert.True(next.source.isPlaying);
+        next.obHelp = null;
+        next.obNext.GetComponent<ItemController>().checkHelp = false;
+        Engine.Click(next.gameObject);
+        Assert.True(Hinted(next));
         Assert.NotNull(GameObject.Find("Effect(Clone)"));
         Assert.False(change.collider2D.enabled);
         Assert.Equal(2, change.GetComponent<UseImageControl>().id);
@@ -320,7 +326,6 @@ public class ActionTests : SceneTest
         pointed.collider2D.enabled = false;
         ActionController next = Make<ActionController>("Next");
         next.curentState = ActionController.State.NextHelp;
-        next.obHelp = hand;
         next.obNext = Make<ItemController>("Hint").gameObject;
         ActionController keo = Make<ActionController>("Keo");
         keo.currenHelp = ActionController.TypeHelp.Keo;

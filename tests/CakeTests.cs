@@ -149,8 +149,9 @@ public class CakeTests : SceneTest
         GameObject banh = Make("Banh");
         banh.tag = "Banh";
         banh.transform.position = new Vector3(1f, 2f, 0.5f);
-        Make("Cam").tag = "Cam";
         ButtonController end = Button(State.EndGame);
+        end.obCam = Make("Cam");
+        end.obCam.SetActive(false);
         end.gameObject.AddComponent<SpriteRenderer>();
         Engine.Frame(0.125f);
         Engine.Click(end.gameObject);
@@ -163,6 +164,7 @@ public class CakeTests : SceneTest
         Assert.False(end.nextButton.activeSelf);
         Engine.Frame(0.125f);
         Assert.True(end.nextButton.activeSelf);
+        Assert.True(end.obCam.activeSelf);
         Assert.Equal(new Vector3(-0.11f, -0.94f, 0.5f), banh.transform.position);
 
         foreach (State state in new[] { State.NextState, State.BackState, State.ShowOb })
