@@ -265,14 +265,14 @@ public class ActionTests : SceneTest
         Assert.Equal(3, AnimatorState(animated));
         Assert.True(Hinted(next));
         Assert.True(next.source.isPlaying);
-        next.obHelp = null;
-        next.obNext.GetComponent<ItemController>().checkHelp = false;
-        Engine.Click(next.gameObject);
-        Assert.True(Hinted(next));
         Assert.NotNull(GameObject.Find("Effect(Clone)"));
         Assert.False(change.collider2D.enabled);
         Assert.Equal(2, change.GetComponent<UseImageControl>().id);
         Assert.True(change.source.isPlaying);
+        next.obHelp = null;
+        next.obNext.GetComponent<ItemController>().checkHelp = false;
+        Engine.Click(next.gameObject);
+        Assert.True(Hinted(next));
         events.transform.position = new Vector3(5f, 5f, 0f);
         Run(4.875f);
         Assert.False(change.obNext.activeSelf);
