@@ -359,16 +359,16 @@ public class ItemController : MonoBehaviour
 
     private void Khoiphuc()
     {
-        Vector2 scale = gameObject.renderer.material.mainTextureOffset;
-        scale.y = 0;
-        gameObject.renderer.material.mainTextureOffset = scale;
+        Vector2 offset = gameObject.renderer.material.mainTextureOffset;
+        offset.y = 0;
+        gameObject.renderer.material.mainTextureOffset = offset;
     }
 
     private void Catbot()
     {
-        Vector2 scale = gameObject.renderer.material.mainTextureOffset;
-        scale.y += 0.1f;
-        gameObject.renderer.material.mainTextureOffset = scale;
+        Vector2 offset = gameObject.renderer.material.mainTextureOffset;
+        offset.y += 0.1f;
+        gameObject.renderer.material.mainTextureOffset = offset;
     }
 
     private void NextHelpTemp()
