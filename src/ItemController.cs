@@ -168,8 +168,7 @@ public class ItemController : MonoBehaviour
     }
     private void RunAnimation()
     {
-        Animator ani = GetComponent<Animator>();
-        ani.SetInteger("state", stateAnimation);
+        GetComponent<Animator>().SetInteger("state", stateAnimation);
         if (multiHelp)
         {
             stateAnimation++;
@@ -427,13 +426,11 @@ public class ItemController : MonoBehaviour
         obAction[kn].SetActive(false);
         kn++;
         obAction[kn].GetComponent<UseImageControl>().Show(0);
-        Animator ani = obAction[kn].GetComponent<Animator>();
-        ani.SetInteger("state", 0);
+        obAction[kn].GetComponent<Animator>().SetInteger("state", 0);
         kn++;
         if (kn > 4 && PlayerPrefs.GetInt("Sound") == 0)
         {
-            AudioSource ads = GetComponent<AudioSource>();
-            ads.Stop();
+            GetComponent<AudioSource>().Stop();
         }
     }
     /// <summary>
