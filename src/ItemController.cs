@@ -53,7 +53,7 @@ public class ItemController : MonoBehaviour
     public bool multiHelp;
     public AudioSource source;
     public bool checkWaiting;
-    private float ct;
+    private float timeWaited;
     public bool playSoundAwake;
     public int valueHelp;
     public bool drapItem;
@@ -111,8 +111,8 @@ public class ItemController : MonoBehaviour
         // After stateAnimation seconds, ShowObject runs once and the wait ends.
         if (checkWaiting == true && isEnd == true)
         {
-            ct += Time.deltaTime;
-            if (ct >= stateAnimation)
+            timeWaited += Time.deltaTime;
+            if (timeWaited >= stateAnimation)
             {
                 ShowObject();
                 checkWaiting = false;
@@ -417,18 +417,19 @@ public class ItemController : MonoBehaviour
         transform.parent.gameObject.SetActive(false);
     }
 
-    int kn = 1;
+    int ninIndex = 1;
     /// <summary>
-    /// Starts at index 1 and steps by two per call, so obAction must hold at least kn+1 elements.
+    /// Starts at index 1 and steps by two per call, so obAction must hold at least ninIndex+1
+    /// elements.
     /// </summary>
     private void Nin()
     {
-        obAction[kn].SetActive(false);
-        kn++;
-        obAction[kn].GetComponent<UseImageControl>().Show(0);
-        obAction[kn].GetComponent<Animator>().SetInteger("state", 0);
-        kn++;
-        if (kn > 4 && PlayerPrefs.GetInt("Sound") == 0)
+        obAction[ninIndex].SetActive(false);
+        ninIndex++;
+        obAction[ninIndex].GetComponent<UseImageControl>().Show(0);
+        obAction[ninIndex].GetComponent<Animator>().SetInteger("state", 0);
+        ninIndex++;
+        if (ninIndex > 4 && PlayerPrefs.GetInt("Sound") == 0)
         {
             GetComponent<AudioSource>().Stop();
         }
