@@ -438,7 +438,7 @@ public class ItemController : MonoBehaviour
     /// Static and shared across items, so one counter covers every feed or drink until valueHelp is
     /// reached.
     /// </summary>
-    public static int coutCheck = 0;
+    public static int countCheck = 0;
     private void Cuoi()
     {
        
@@ -478,9 +478,9 @@ public class ItemController : MonoBehaviour
     {
         obAction[valueAction].SendMessage("An", SendMessageOptions.DontRequireReceiver);
         TweenParms tweenParms = new TweenParms().Prop("localScale", Vector3.zero).Ease(EaseType.EaseOutSine);
-        coutCheck++;
+        countCheck++;
         // Only the valueHelp-th feed ends the step; earlier ones re-enable the items.
-        if (coutCheck == valueHelp)
+        if (countCheck == valueHelp)
         {
             HOTween.To(transform, 3.0f, tweenParms).ApplyCallback(CallbackType.OnComplete, EndEat);
         }
@@ -508,7 +508,7 @@ public class ItemController : MonoBehaviour
 
     private void EndEat()
     {
-        coutCheck = 0;
+        countCheck = 0;
         if (PlayerPrefs.GetInt("Sound") == 0)
         {
             if (source != null)
@@ -532,8 +532,8 @@ public class ItemController : MonoBehaviour
     private void Drink()
     {
         obAction[valueAction].SendMessage("Uong", SendMessageOptions.DontRequireReceiver);
-        coutCheck++;
-        if (coutCheck == valueHelp)
+        countCheck++;
+        if (countCheck == valueHelp)
         {
             // Waits three seconds so the drinking animation plays before the state resets.
             Invoke("EndDrink", 3.0f);
@@ -565,7 +565,7 @@ public class ItemController : MonoBehaviour
     {
         obAction[valueAction].SendMessage("Binhthuong", SendMessageOptions.DontRequireReceiver);
         gameObject.SetActive(false);
-        coutCheck = 0;
+        countCheck = 0;
         if (PlayerPrefs.GetInt("Sound") == 0)
         {
             if (source != null)

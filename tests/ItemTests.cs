@@ -197,7 +197,7 @@ public class ItemTests : SceneTest
 
         Engine.Click(last.gameObject);
         Run(5f);
-        Assert.Equal(0, ItemController.coutCheck);
+        Assert.Equal(0, ItemController.countCheck);
         Assert.Equal(0, AnimatorState(mom));
         Assert.True(last.source.isPlaying);
         Assert.Equal(drinkFirst, last.gameObject.activeSelf);
