@@ -526,7 +526,7 @@ public class ItemController : MonoBehaviour
             ActiveNext();
         }   
         // The grandparent is told to move back to its stored position.
-        transform.parent.transform.parent.gameObject.SendMessage("MoveToBegin", SendMessageOptions.DontRequireReceiver);
+        transform.parent.parent.gameObject.SendMessage("MoveToBegin", SendMessageOptions.DontRequireReceiver);
     }
 
     private void Drink()
@@ -581,7 +581,7 @@ public class ItemController : MonoBehaviour
 		{
 			ActiveNext();
 		}   
-        transform.parent.transform.parent.gameObject.SendMessage("MoveToBegin", SendMessageOptions.DontRequireReceiver);
+        transform.parent.parent.gameObject.SendMessage("MoveToBegin", SendMessageOptions.DontRequireReceiver);
     }
 
     private void MoveToBegin()

@@ -49,17 +49,17 @@ public class LevelController : MonoBehaviour
 
     private void OnMouseEnter()
     {
-        transform.GetChild(0).transform.localScale = new Vector3(1.2f, 1.2f, 1f);
+        transform.GetChild(0).localScale = new Vector3(1.2f, 1.2f, 1f);
     }
 
     private void OnMouseExit()
     {
-        transform.GetChild(0).transform.localScale = new Vector3(1f, 1f, 1f);
+        transform.GetChild(0).localScale = new Vector3(1f, 1f, 1f);
     }
 
     private void OnMouseUpAsButton()
     {
-        transform.GetChild(0).transform.localScale = new Vector3(1f, 1f, 1f);
+        transform.GetChild(0).localScale = new Vector3(1f, 1f, 1f);
         PlayerPrefs.SetInt("Scene", level);
 		GameObject xe = GameObject.FindGameObjectWithTag("Xe");
 		xe.GetComponent<XeMove>().finish = moc;
