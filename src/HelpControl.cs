@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Pulses the scale continuously between 1.0 and 1.15 to draw the eye.
+/// </summary>
 public class HelpControl : MonoBehaviour
 {
-    /// <summary>
-    /// Pulses the scale continuously between 1.0 and 1.15 to draw the eye.
-    /// </summary>
     private int scaleDirection;
 
     private void Start()
